@@ -136,7 +136,7 @@ namespace UserSettings
 
             for (int i = 0; i < values.Count && i < userSettingIdsForSet.Length;i++ )
             {
-                _userSettingsReporsitory.InsertNewUserSettingValue(userName, userSettingGroup_id, userSettingIdsForSet[i], values[i].SettingValue, settingsGuid);
+                _userSettingsReporsitory.InsertNewUserSettingValue(userName, userSettingGroup_id, values[i].userSetting_id, values[i].SettingValue, settingsGuid);
             }
             
             return true;
