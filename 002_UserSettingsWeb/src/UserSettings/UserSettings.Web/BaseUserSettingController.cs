@@ -4,7 +4,6 @@ using Core.Web.Helpers;
 using System.Web.Mvc;
 using System.Web.Services;
 using NLog;
-using ServicesExt;
 
 namespace UserSettings.Web
 {

@@ -1,0 +1,12 @@
+using System.Web;
+
+namespace Core.Web.Helpers
+{
+    public static class HttpHelper
+    {
+        public static void SetBadRequestSatus()
+        {
+            HttpContext.Current.Response.StatusCode = 400;
+        }
+    }
+}

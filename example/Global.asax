@@ -1,0 +1,1 @@
+<%@ Application Inherits="UserSettings.Example.Global" Language="C#" %>
