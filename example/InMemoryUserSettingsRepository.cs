@@ -47,8 +47,9 @@ namespace UserSettings.Example
             string userSettingValue,
             Guid? settingsGuid = null)
         {
+            User user = GetUserByName(userName);
             foreach (var value in _userSettingValues.Where(el =>
-                         _users.Any(user => user.id == el.user_id && user.UserName == userName)
+                         el.user_id == user?.id
                          && el.userSettingGroup_id == userSettingGroup_id
                          && el.userSetting_id == userSetting_id
                          && el.guid == settingsGuid))
