@@ -44,6 +44,8 @@ namespace UserSettings.Tests
             Assert.Throws<ArgumentException>(() => builder.Add(ExampleUserSetting.PageSize));
             builder.AddNonRequired(ExampleUserSetting.SortColumn);
             Assert.Null(builder.UserSettingsGroupValues.userSettingValues["SortColumn"]);
+            Assert.Null(builder.GetUserSettingValue(ExampleUserSetting.SortColumn));
+            Assert.Equal("Name", builder.Override(ExampleUserSetting.SortColumn, "Name").GetUserSettingValue(ExampleUserSetting.SortColumn));
             Assert.Throws<ArgumentException>(() => builder.Override(ExampleUserSetting.PageSize, "30"));
         }
     }

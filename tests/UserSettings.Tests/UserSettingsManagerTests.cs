@@ -57,6 +57,10 @@ namespace UserSettings.Tests
 
             Assert.Equal("100", Manager(guid).GetUserSettingValues("alice", Group).Single().SettingValue);
             Assert.Equal("20", Value(ExampleUserSetting.PageSize));
+
+            Manager(guid).UpdateUserSettingValue("alice", Group, (int)ExampleUserSetting.PageSize, "150");
+            Assert.Equal("150", Value(ExampleUserSetting.PageSize, guid));
+            Assert.Equal("20", Value(ExampleUserSetting.PageSize));
         }
 
         [Fact]
@@ -70,6 +74,10 @@ namespace UserSettings.Tests
 
             Assert.Equal("20", Value(ExampleUserSetting.PageSize, guid));
             Assert.Equal("Name", Value(ExampleUserSetting.SortColumn, guid));
+
+            Manager().UpdateUserSettingValue("alice", Group, ExampleUserSetting.PageSize, "50");
+            Manager().SetUserSettingValues("alice", Group, guid);
+            Assert.Equal("50", Value(ExampleUserSetting.PageSize, guid));
         }
 
         [Fact]

@@ -87,6 +87,7 @@ namespace UserSettings
             {
                 return this;
             }
+            Settings[setting] = value ?? new UserSettingsValue<TUserSettingValue> { userSetting_id = userSettings };
             Settings[setting].settingValue = overrideValue;
             return this;
         }
@@ -114,7 +115,7 @@ namespace UserSettings
 
         public string GetUserSettingValue(TUserSettingValue userSettings)
         {
-            return Settings[userSettings.ToString()].settingValue;
+            return Settings[userSettings.ToString()]?.settingValue;
         }
 
         public UserSettingsGroupValues<TUserSettingValue> UserSettingsGroupValues

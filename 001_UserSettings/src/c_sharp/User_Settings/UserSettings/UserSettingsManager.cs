@@ -134,9 +134,20 @@ namespace UserSettings
 
             var values = GetUserSettingValuesByUserOrGuid(user.id, userSettingGroup_id, userSettingIdsForSet);
 
+            //Настройки, уже сохраненные под settingsGuid, обновляются, остальные вставляются
+            var savedUserSettingIds = _userSettingsReporsitory.GetUserSettingsValues(user.id, userSettingIdsForSet, settingsGuid, userSettingGroup_id)
+                .Select(el => el.userSetting_id).ToArray();
+
             for (int i = 0; i < values.Count && i < userSettingIdsForSet.Length;i++ )
             {
-                _userSettingsReporsitory.InsertNewUserSettingValue(userName, userSettingGroup_id, values[i].userSetting_id, values[i].SettingValue, settingsGuid);
+                if (savedUserSettingIds.Contains(values[i].userSetting_id))
+                {
+                    _userSettingsReporsitory.UpdateUserSettingValue(userName, userSettingGroup_id, values[i].userSetting_id, values[i].SettingValue, settingsGuid);
+                }
+                else
+                {
+                    _userSettingsReporsitory.InsertNewUserSettingValue(userName, userSettingGroup_id, values[i].userSetting_id, values[i].SettingValue, settingsGuid);
+                }
             }
             
             return true;
@@ -247,7 +258,8 @@ namespace UserSettings
                 userName,
                 Convert.ToInt32(userSettingGroup_id),
                 userSetting_id,
-                userSettingValue
+                userSettingValue,
+                _settingsGuid
                 );
         }
     }
