@@ -8,41 +8,41 @@ namespace UserSettings
 {
     // ReSharper disable once ClassCannotBeInstantiated Because this class always instantiated
     public class UserSettingsJsonBuilder
-        <TUserSettingValue, TUserSettingGroup>
-        where TUserSettingValue : struct, IConvertible
-        where TUserSettingGroup : struct, IConvertible
+        <TUserSettingsEnum, TUserSettingGroupEnum>
+        where TUserSettingsEnum : struct, IConvertible
+        where TUserSettingGroupEnum : struct, IConvertible
     {
-        private readonly TUserSettingGroup _userSettingsGroup;
+        private readonly TUserSettingGroupEnum _userSettingsGroup;
         public string UserName { get; set; }
         private IEnumerable<UserSettingValue> UserSettings { get; set; }
-        private Dictionary<string, UserSettingsValue<TUserSettingValue>> Settings { get; set; }
+        private Dictionary<string, UserSettingsValue<TUserSettingsEnum>> Settings { get; set; }
 
         private List<string> NonRequiredSettings { get; set; }
 
         public UserSettingsJsonBuilder(
             string userName
-            , TUserSettingGroup userSettingsGroup,
+            , TUserSettingGroupEnum userSettingsGroup,
             IUserSettingsManager
-                <TUserSettingValue, TUserSettingGroup>
+                <TUserSettingsEnum, TUserSettingGroupEnum>
                 userSettingManager)
         {
             _userSettingsGroup = userSettingsGroup;
             UserName = userName;
             UserSettings = userSettingManager.GetUserSettingValues(UserName, userSettingsGroup);
-            Settings = new Dictionary<string, UserSettingsValue<TUserSettingValue>>();
+            Settings = new Dictionary<string, UserSettingsValue<TUserSettingsEnum>>();
             NonRequiredSettings = new List<string>();
         }
 
-        public bool CheckCurrentUserSettingsGroup(TUserSettingGroup userSettingGroup)
+        public bool CheckCurrentUserSettingsGroup(TUserSettingGroupEnum userSettingGroup)
         {
             return Convert.ToInt32(_userSettingsGroup) == Convert.ToInt32(userSettingGroup);
         }
 
-        public UserSettingsJsonBuilder<TUserSettingValue, TUserSettingGroup> Add(params TUserSettingValue[] userSettings)
+        public UserSettingsJsonBuilder<TUserSettingsEnum, TUserSettingGroupEnum> Add(params TUserSettingsEnum[] userSettings)
         {
-            foreach (TUserSettingValue setting in userSettings)
+            foreach (TUserSettingsEnum setting in userSettings)
             {
-                UserSettingsValue<TUserSettingValue> userSettingsValue;
+                UserSettingsValue<TUserSettingsEnum> userSettingsValue;
                 try
                 {
                     userSettingsValue = GetUserSettingsValue(setting);
@@ -63,22 +63,22 @@ namespace UserSettings
             return this;
         }
 
-        public UserSettingsJsonBuilder<TUserSettingValue, TUserSettingGroup> AddNonRequired(
-            params TUserSettingValue[] userSettings)
+        public UserSettingsJsonBuilder<TUserSettingsEnum, TUserSettingGroupEnum> AddNonRequired(
+            params TUserSettingsEnum[] userSettings)
         {
-            foreach (TUserSettingValue setting in userSettings)
+            foreach (TUserSettingsEnum setting in userSettings)
             {
                 NonRequiredSettings.Add(setting.ToString());
             }
             return Add(userSettings);
         }
 
-        public UserSettingsJsonBuilder<TUserSettingValue, TUserSettingGroup> Override(
-            TUserSettingValue userSettings,
+        public UserSettingsJsonBuilder<TUserSettingsEnum, TUserSettingGroupEnum> Override(
+            TUserSettingsEnum userSettings,
             string overrideValue)
         {
             var setting = userSettings.ToString();
-            UserSettingsValue<TUserSettingValue> value;
+            UserSettingsValue<TUserSettingsEnum> value;
             if (!Settings.TryGetValue(setting, out value))
             {
                 throw new ArgumentException(string.Format("Свойство {0} не добавлено в UserSettings", setting));
@@ -87,24 +87,24 @@ namespace UserSettings
             {
                 return this;
             }
-            Settings[setting] = value ?? new UserSettingsValue<TUserSettingValue> { userSetting_id = userSettings };
+            Settings[setting] = value ?? new UserSettingsValue<TUserSettingsEnum> { userSetting_id = userSettings };
             Settings[setting].settingValue = overrideValue;
             return this;
         }
 
-        public UserSettingsJsonBuilder<TUserSettingValue, TUserSettingGroup> Override(
-            Dictionary<TUserSettingValue, string> overrideValues)
+        public UserSettingsJsonBuilder<TUserSettingsEnum, TUserSettingGroupEnum> Override(
+            Dictionary<TUserSettingsEnum, string> overrideValues)
         {
-            foreach (KeyValuePair<TUserSettingValue, string> overrideValue in overrideValues)
+            foreach (KeyValuePair<TUserSettingsEnum, string> overrideValue in overrideValues)
             {
                 Override(overrideValue.Key, overrideValue.Value);
             }
             return this;
         }
 
-        private UserSettingsValue<TUserSettingValue> GetUserSettingsValue(TUserSettingValue userSettings)
+        private UserSettingsValue<TUserSettingsEnum> GetUserSettingsValue(TUserSettingsEnum userSettings)
         {
-            return new UserSettingsValue<TUserSettingValue>
+            return new UserSettingsValue<TUserSettingsEnum>
             {
                 userSetting_id = userSettings,
                 settingValue =
@@ -113,16 +113,16 @@ namespace UserSettings
             };
         }
 
-        public string GetUserSettingValue(TUserSettingValue userSettings)
+        public string GetUserSettingValue(TUserSettingsEnum userSettings)
         {
             return Settings[userSettings.ToString()]?.settingValue;
         }
 
-        public UserSettingsGroupValues<TUserSettingValue> UserSettingsGroupValues
+        public UserSettingsGroupValues<TUserSettingsEnum> UserSettingsGroupValues
         {
             get
             {
-                return new UserSettingsGroupValues<TUserSettingValue>
+                return new UserSettingsGroupValues<TUserSettingsEnum>
                 {
                     userSettingGroupId = Convert.ToInt32(_userSettingsGroup),
                     userSettingValues = Settings
