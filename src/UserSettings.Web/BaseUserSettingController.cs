@@ -42,9 +42,7 @@ namespace UserSettings.Web
         [HttpPost]
         	public ActionResult SaveUserSettingsLink(string userSettingValuesByGroup)
         	{
-        		Guid guid = Guid.NewGuid();
-        
-        		return UpdateSettings(userSettingValuesByGroup, guid);
+        		return UpdateSettings(userSettingValuesByGroup, Guid.NewGuid());
         	}
 
         private ActionResult UpdateSettings(string userSettingValuesByGroup, Guid? guid = null)

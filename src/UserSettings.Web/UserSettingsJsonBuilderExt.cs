@@ -11,19 +11,16 @@ namespace UserSettings.Web
         {
             JavaScriptSerializer jsSerializer = new JavaScriptSerializer();
 
-            var json = jsSerializer.Serialize(builder.UserSettingsGroupValues);
-
-            viewBag.userSettings = json;
+            viewBag.userSettings = jsSerializer.Serialize(builder.UserSettingsGroupValues);
         }
 
         public static UserSettingsGroupValues<TUserSettingsEnum> DeserializeJson(string userSettingValuesByGroup)
         {
             JavaScriptSerializer jsSerializer = new JavaScriptSerializer();
 
-            var userSettings = jsSerializer.Deserialize<UserSettingsGroupValues<TUserSettingsEnum>>(
+            return jsSerializer.Deserialize<UserSettingsGroupValues<TUserSettingsEnum>>(
                 userSettingValuesByGroup
                 );
-            return userSettings;
         }
     }
 }
