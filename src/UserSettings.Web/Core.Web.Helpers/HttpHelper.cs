@@ -1,3 +1,4 @@
+using System.Net;
 using System.Web;
 
 namespace Core.Web.Helpers
@@ -6,7 +7,7 @@ namespace Core.Web.Helpers
     {
         public static void SetBadRequestSatus()
         {
-            HttpContext.Current.Response.StatusCode = 400;
+            HttpContext.Current.Response.StatusCode = (int)HttpStatusCode.BadRequest;
         }
     }
 }
